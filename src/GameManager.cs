@@ -489,8 +489,8 @@ public class GameManager : MonoBehaviour
             current_weapon.transform.parent.GetComponent<WeaponController>().RifleReload();
             bulet = mag_gun - current_weapon.transform.parent.GetComponent<move>().currentbullet;
             current_weapon.transform.parent.GetComponent<move>().total = current_weapon.transform.parent.GetComponent<move>().total - bulet;
-            current_weapon.transform.parent.GetComponent<move>().currentbullet = bulet;
-            bullet_Text.GetComponent<TextMesh>().text = current_weapon.transform.parent.GetComponent<WeaponController>().currentbullet.ToString() + "/" + current_weapon.transform.parent.GetComponent<WeaponController>().total / 10;
+            current_weapon.transform.parent.GetComponent<move>().currentbullet = current_weapon.transform.parent.GetComponent<move>().currentbullet + bulet;
+            bullet_Text.GetComponent<TextMesh>().text = current_weapon.transform.parent.GetComponent<move>().currentbullet.ToString() + "/" + current_weapon.transform.parent.GetComponent<move>().total / 10;
             Reload_text.text = " ";
           }
         }
