@@ -29,7 +29,6 @@ namespace UnityEngine
     static bool Gone(Object o) { return ReferenceEquals(o, null) || o.destroyed; }
     public static bool operator ==(Object a, Object b) { return Gone(a) ? Gone(b) : !Gone(b) && ReferenceEquals(a, b); }
     public static bool operator !=(Object a, Object b) { return !(a == b); }
-    public static implicit operator bool(Object o) { return !Gone(o); }
     public override bool Equals(object o) { return base.Equals(o); }
     public override int GetHashCode() { return base.GetHashCode(); }
   }
@@ -110,7 +109,6 @@ namespace UnityEngine
     public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
     public AudioSource audio { get { return GetComponent<AudioSource>(); } }
     public T GetComponent<T>() where T : class { return gameObject.GetComponent<T>(); }
-    public T GetComponentInChildren<T>() where T : Component { return gameObject.GetComponentInChildren<T>(); }
   }
 
   public class Behaviour : Component
