@@ -75,13 +75,12 @@ public static class Scenes
     controller.sound = Sound("gunshot", 0.2f, weapon);
     controller.view = Make(kind == 0 ? "Muzzle" : "scope view", weapon, false);
     controller.muzzle = kind == 0 ? controller.view : Make("muzzle flash", weapon, false);
-    string ammo = controller.currentbullet + "/" + controller.total / 20;
     if (kind == 0)
     {
       controller.fireRate = 0.5f;
       controller.total = 60;
-      ammo = "20/3";
     }
+    string ammo = controller.currentbullet + "/" + controller.total / 20;
     if (kind == 2)
     {
       controller.enabled = false;
