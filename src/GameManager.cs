@@ -280,6 +280,9 @@ public class GameManager : MonoBehaviour
   
   void Win()
   {
+    // The last kills can each reach the win check; only the first one wins.
+    if(misioncoml.activeSelf)
+      return;
     GEnemy[] ens = GameObject.FindObjectsOfType<GEnemy>();
     for(int i = 0;i < ens.Length; i++)
     {
@@ -431,6 +434,9 @@ public class GameManager : MonoBehaviour
   
   void pause()
   {
+    // After death time stays frozen behind the death popup.
+    if(pop_Ups.activeSelf)
+      return;
     if (pausestatus == false)
     {
       pausestatus = true;
@@ -465,9 +471,10 @@ public class GameManager : MonoBehaviour
           {
             re_load.Play();
             current_weapon.transform.parent.GetComponent<WeaponController>().RifleReload();
+            mag_no_deagle = Mathf.Min(mag_deagle - current_weapon.transform.parent.GetComponent<WeaponController>().currentbullet, current_weapon.transform.parent.GetComponent<WeaponController>().total);
             mp5ka4_bullet = mp5ka4_bullet - mag_no_deagle;
             current_weapon.transform.parent.GetComponent<WeaponController>().total = current_weapon.transform.parent.GetComponent<WeaponController>().total - mag_no_deagle;
-            current_weapon.transform.parent.GetComponent<WeaponController>().currentbullet = mag_no_deagle;
+            current_weapon.transform.parent.GetComponent<WeaponController>().currentbullet = current_weapon.transform.parent.GetComponent<WeaponController>().currentbullet + mag_no_deagle;
             // Total divided by 20 shows whole magazines left, so 45 shows "2".
             bullet_Text.GetComponent<TextMesh>().text = current_weapon.transform.parent.GetComponent<WeaponController>().currentbullet.ToString() + "/" + current_weapon.transform.parent.GetComponent<WeaponController>().total / 20;
             Reload_text.text = " ";
@@ -487,7 +494,7 @@ public class GameManager : MonoBehaviour
           {
             re_load.Play();
             current_weapon.transform.parent.GetComponent<WeaponController>().RifleReload();
-            bulet = mag_gun - current_weapon.transform.parent.GetComponent<move>().currentbullet;
+            bulet = Mathf.Min(mag_gun - current_weapon.transform.parent.GetComponent<move>().currentbullet, current_weapon.transform.parent.GetComponent<move>().total);
             current_weapon.transform.parent.GetComponent<move>().total = current_weapon.transform.parent.GetComponent<move>().total - bulet;
             current_weapon.transform.parent.GetComponent<move>().currentbullet = current_weapon.transform.parent.GetComponent<move>().currentbullet + bulet;
             bullet_Text.GetComponent<TextMesh>().text = current_weapon.transform.parent.GetComponent<move>().currentbullet.ToString() + "/" + current_weapon.transform.parent.GetComponent<move>().total / 10;
@@ -508,8 +515,8 @@ public class GameManager : MonoBehaviour
           {
             re_load.Play();
             current_weapon.transform.parent.GetComponent<WeaponController>().RifleReload();
-            // The magazine is topped up to full. Example: 7 left takes 13 from total and gives 20.
-            bulet = mag_no - current_weapon.transform.parent.GetComponent<WeaponController>().currentbullet;
+            // The magazine is topped up from the reserve. Example: 7 left takes 13 from total and gives 20.
+            bulet = Mathf.Min(mag_no - current_weapon.transform.parent.GetComponent<WeaponController>().currentbullet, current_weapon.transform.parent.GetComponent<WeaponController>().total);
             current_weapon.transform.parent.GetComponent<WeaponController>().total = current_weapon.transform.parent.GetComponent<WeaponController>().total - bulet;
             current_weapon.transform.parent.GetComponent<WeaponController>().currentbullet = current_weapon.transform.parent.GetComponent<WeaponController>().currentbullet + bulet;
             bullet_Text.GetComponent<TextMesh>().text = current_weapon.transform.parent.GetComponent<WeaponController>().currentbullet.ToString();

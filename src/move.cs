@@ -51,7 +51,7 @@ public class move : MonoBehaviour
 					RaycastHit hit;
 
 					if(Physics.Raycast(ray, out hit , distance))
-					if(hit.transform.tag ==  "GEnemy")
+					if(hit.transform.tag ==  "GEnemy" || hit.transform.tag == "Exploder")
 					{
 						(hit.transform.gameObject).SendMessage("decrease_Health");
 

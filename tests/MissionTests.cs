@@ -144,6 +144,10 @@ public class MissionTests : Launch
     Shots(1);
     Assert.Equal("Shoot", GameObject.Find("gun 2").animation.playing);
     Assert.Equal("7/4", Text("bullet_Text"));
+    // Three enemies fall in nine shots; both guns then hit the ship before the next enemy comes.
+    Begin("level_2_b");
+    Do("down Shoot", "wait 1.4", "tap Reload", "wait 0.6");
+    Assert.False(Shown("ship"));
   }
 
   [Fact]
@@ -161,6 +165,10 @@ public class MissionTests : Launch
     Assert.Equal("Reload", gun.gameObject.animation.playing);
     Do("tap Reload");
     Assert.Contains("u can have this much only", Output.ToString());
+    // 93 in reserve: four full magazines, then the last 13.
+    for (int i = 0; i < 5; i++) Do("down Shoot", "wait 3", "up Shoot", "tap Reload");
+    Assert.Equal(13, gun.currentbullet);
+    Assert.Equal(0, gun.total);
   }
 
   [Fact]
@@ -170,6 +178,7 @@ public class MissionTests : Launch
     Shots(1);
     Do("tap Reload");
     Assert.Equal("20/2", Text("bullet_Text"));
+    Assert.Equal(59, GameObject.Find("Hands+Deagle").GetComponent<WeaponController>().total);
     Begin("level_2_b");
     Shots(7);
     Do("tap Reload");
@@ -177,6 +186,10 @@ public class MissionTests : Launch
     Assert.Equal(10, guns.currentbullet);
     Assert.Equal(33, guns.total);
     Assert.Equal("10/3", Text("bullet_Text"));
+    // 33 in reserve: three full magazines, then the last 3.
+    for (int i = 0; i < 4; i++) Do("down Shoot", "wait 1.5", "up Shoot", "tap Reload");
+    Assert.Equal(3, guns.currentbullet);
+    Assert.Equal(0, guns.total);
   }
 
   [Fact]
@@ -227,6 +240,10 @@ public class MissionTests : Launch
     Assert.Equal("461", Text("score"));
     Assert.Equal(561, PlayerPrefs.GetInt("XPPoints"));
     Assert.Equal(1, PlayerPrefs.GetInt("locks"));
+    // The last two enemies fall within 2 s of each other: the win still counts once.
+    Begin("level_2_a");
+    Do("down Shoot", "wait 2.1", "up Shoot", "tap Reload", "down Shoot", "wait 1.2", "up Shoot", "wait 3");
+    Assert.Equal(561 + int.Parse(Text("score")), PlayerPrefs.GetInt("XPPoints"));
   }
 
   [Fact]

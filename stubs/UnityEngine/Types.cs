@@ -31,6 +31,7 @@ namespace UnityEngine
     public const float PI = (float)Math.PI;
     public static int RoundToInt(float f) { return (int)Math.Round(f); }
     public static float Clamp(float value, float min, float max) { return Math.Min(Math.Max(value, min), max); }
+    public static int Min(int a, int b) { return Math.Min(a, b); }
     public static float Sin(float f) { return (float)Math.Sin(f); }
     public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp(t, 0, 1); }
     public static float Floor(float f) { return (float)Math.Floor(f); }
