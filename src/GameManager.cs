@@ -107,9 +107,9 @@ public class GameManager : MonoBehaviour
     void Awake()
     {
         // A missing key reads as 0, so sound starts muted until the player turns it on.
-        int soun = PlayerPrefs.GetInt("volume");
+        int volume = PlayerPrefs.GetInt("volume");
 
-        if (soun > 0)
+        if (volume > 0)
         {
             sou.SetSprite("SON");
             AudioListener.volume = 1;
@@ -283,10 +283,10 @@ public class GameManager : MonoBehaviour
     // The last kills can each reach the win check; only the first one wins.
     if(misioncoml.activeSelf)
       return;
-    GEnemy[] ens = GameObject.FindObjectsOfType<GEnemy>();
-    for(int i = 0;i < ens.Length; i++)
+    GEnemy[] enemies = GameObject.FindObjectsOfType<GEnemy>();
+    for(int i = 0;i < enemies.Length; i++)
     {
-      Destroy(ens[i].gameObject);
+      Destroy(enemies[i].gameObject);
     }
 
     pop_Ups.SetActive(false);
@@ -295,17 +295,17 @@ public class GameManager : MonoBehaviour
     // after that. The pieces join at 600, 900 and 1020. Example: 10 enemies in 90 s gives 1000 -
     // (600 + 30*5) = 250.
     float time = Time.time - missionStartTime;
-    int scor=0;
+    int score=0;
     if (time<=60)
-      scor =Mathf.RoundToInt((int.Parse(missionEnemies.text)*100)-(time*10));
+      score =Mathf.RoundToInt((int.Parse(missionEnemies.text)*100)-(time*10));
     else if (time<=120)
-      scor =Mathf.RoundToInt((int.Parse(missionEnemies.text)*100)-(600+(time-60)*5));
+      score =Mathf.RoundToInt((int.Parse(missionEnemies.text)*100)-(600+(time-60)*5));
     else if (time<=180)
-      scor =Mathf.RoundToInt((int.Parse(missionEnemies.text)*100)-(900+(time-120)*2));
+      score =Mathf.RoundToInt((int.Parse(missionEnemies.text)*100)-(900+(time-120)*2));
     else
-      scor =Mathf.RoundToInt((int.Parse(missionEnemies.text)*100)-(1020+(time-180)));
+      score =Mathf.RoundToInt((int.Parse(missionEnemies.text)*100)-(1020+(time-180)));
 
-    missionpoint.text = scor.ToString("N0");
+    missionpoint.text = score.ToString("N0");
 
     if(!PlayerPrefs.HasKey("XPPoints"))
     {
@@ -313,16 +313,16 @@ public class GameManager : MonoBehaviour
     }
 
     // A negative score lowers the stored XP.
-    PlayerPrefs.SetInt("XPPoints", PlayerPrefs.GetInt("XPPoints") + scor);
+    PlayerPrefs.SetInt("XPPoints", PlayerPrefs.GetInt("XPPoints") + score);
 
     // At most one level unlocks per win, and only when this scene's build index exceeds the stored
     // count. Example: locks 2 in scene 3 becomes 3.
-    int nr1 = PlayerPrefs.GetInt("locks");
-    int nr2 = Application.loadedLevel;
-    if(nr1 < nr2)
+    int locks = PlayerPrefs.GetInt("locks");
+    int level = Application.loadedLevel;
+    if(locks < level)
     {
-      nr1++;
-      PlayerPrefs.SetInt("locks", nr1);
+      locks++;
+      PlayerPrefs.SetInt("locks", locks);
     } 
   }
   
@@ -459,7 +459,7 @@ public class GameManager : MonoBehaviour
     {
       if (current_weapon.name == "Muzzle")
       {
-        int mag_deagle = 20, mag_no_deagle=20;
+        int mag_deagle = 20, bulet=20;
        
         if (Hands_STW_25_bullet> 0)
         {  
@@ -471,10 +471,10 @@ public class GameManager : MonoBehaviour
           {
             re_load.Play();
             current_weapon.transform.parent.GetComponent<WeaponController>().RifleReload();
-            mag_no_deagle = Mathf.Min(mag_deagle - current_weapon.transform.parent.GetComponent<WeaponController>().currentbullet, current_weapon.transform.parent.GetComponent<WeaponController>().total);
-            mp5ka4_bullet = mp5ka4_bullet - mag_no_deagle;
-            current_weapon.transform.parent.GetComponent<WeaponController>().total = current_weapon.transform.parent.GetComponent<WeaponController>().total - mag_no_deagle;
-            current_weapon.transform.parent.GetComponent<WeaponController>().currentbullet = current_weapon.transform.parent.GetComponent<WeaponController>().currentbullet + mag_no_deagle;
+            bulet = Mathf.Min(mag_deagle - current_weapon.transform.parent.GetComponent<WeaponController>().currentbullet, current_weapon.transform.parent.GetComponent<WeaponController>().total);
+            mp5ka4_bullet = mp5ka4_bullet - bulet;
+            current_weapon.transform.parent.GetComponent<WeaponController>().total = current_weapon.transform.parent.GetComponent<WeaponController>().total - bulet;
+            current_weapon.transform.parent.GetComponent<WeaponController>().currentbullet = current_weapon.transform.parent.GetComponent<WeaponController>().currentbullet + bulet;
             // Total divided by 20 shows whole magazines left, so 45 shows "2".
             bullet_Text.GetComponent<TextMesh>().text = current_weapon.transform.parent.GetComponent<WeaponController>().currentbullet.ToString() + "/" + current_weapon.transform.parent.GetComponent<WeaponController>().total / 20;
             Reload_text.text = " ";
@@ -571,18 +571,18 @@ public class GameManager : MonoBehaviour
     Application.LoadLevel("Menu");
   }
   
-  void Sound(tk2dUIItem nam)
+  void Sound(tk2dUIItem item)
   {
     // The toggle follows the live listener volume. The saved 1 or 0 is read back in Awake.
     if(AudioListener.volume==1)
     {
-      nam.GetComponent<tk2dClippedSprite>().SetSprite("SOFF");
+      item.GetComponent<tk2dClippedSprite>().SetSprite("SOFF");
       AudioListener.volume = 0;
       PlayerPrefs.SetInt("volume", 0);
     }
     else
     {
-      nam.GetComponent<tk2dClippedSprite>().SetSprite("SON");
+      item.GetComponent<tk2dClippedSprite>().SetSprite("SON");
       AudioListener.volume = 1;
       PlayerPrefs.SetInt("volume", 1);
     }

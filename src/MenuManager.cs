@@ -91,14 +91,14 @@ public class MenuManager : MonoBehaviour {
 	/// <summary>
 	/// Any volume other than 1 counts as off and is switched on.
 	/// </summary>
-	private void sound(tk2dUIItem nam){
+	private void sound(tk2dUIItem item){
 		if (volume == 1) {
-			nam.GetComponent <tk2dClippedSprite>().SetSprite("SOFF");
+			item.GetComponent <tk2dClippedSprite>().SetSprite("SOFF");
 			volume = 0;
 			AudioListener.volume = 0f;
 				PlayerPrefs.SetInt("volume",volume);
 			}else{
-			nam.GetComponent <tk2dClippedSprite>().SetSprite("SON");
+			item.GetComponent <tk2dClippedSprite>().SetSprite("SON");
 			volume = 1;
 			AudioListener.volume = 1f ;	
 				PlayerPrefs.SetInt("volume",volume);	
