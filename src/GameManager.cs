@@ -475,8 +475,8 @@ public class GameManager : MonoBehaviour
             mp5ka4_bullet = mp5ka4_bullet - bulet;
             current_weapon.transform.parent.GetComponent<WeaponController>().total = current_weapon.transform.parent.GetComponent<WeaponController>().total - bulet;
             current_weapon.transform.parent.GetComponent<WeaponController>().currentbullet = current_weapon.transform.parent.GetComponent<WeaponController>().currentbullet + bulet;
-            // Total divided by 20 shows whole magazines left, so 45 shows "2".
-            bullet_Text.GetComponent<TextMesh>().text = current_weapon.transform.parent.GetComponent<WeaponController>().currentbullet.ToString() + "/" + current_weapon.transform.parent.GetComponent<WeaponController>().total / 20;
+            // Total divided by the magazine size shows whole magazines left, so 45 shows "2".
+            bullet_Text.GetComponent<TextMesh>().text = current_weapon.transform.parent.GetComponent<WeaponController>().currentbullet.ToString() + "/" + current_weapon.transform.parent.GetComponent<WeaponController>().total / mag_deagle;
             Reload_text.text = " ";
           }
         }
@@ -497,7 +497,7 @@ public class GameManager : MonoBehaviour
             bulet = Mathf.Min(mag_gun - current_weapon.transform.parent.GetComponent<move>().currentbullet, current_weapon.transform.parent.GetComponent<move>().total);
             current_weapon.transform.parent.GetComponent<move>().total = current_weapon.transform.parent.GetComponent<move>().total - bulet;
             current_weapon.transform.parent.GetComponent<move>().currentbullet = current_weapon.transform.parent.GetComponent<move>().currentbullet + bulet;
-            bullet_Text.GetComponent<TextMesh>().text = current_weapon.transform.parent.GetComponent<move>().currentbullet.ToString() + "/" + current_weapon.transform.parent.GetComponent<move>().total / 10;
+            bullet_Text.GetComponent<TextMesh>().text = current_weapon.transform.parent.GetComponent<move>().currentbullet.ToString() + "/" + current_weapon.transform.parent.GetComponent<move>().total / mag_gun;
             Reload_text.text = " ";
           }
         }
