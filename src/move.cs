@@ -53,7 +53,7 @@ public class move : MonoBehaviour
 					if(Physics.Raycast(ray, out hit , distance))
 					if(hit.transform.tag ==  "GEnemy" || hit.transform.tag == "Exploder")
 					{
-						(hit.transform.gameObject).SendMessage("decrease_Health");
+						hit.transform.gameObject.SendMessage("decrease_Health");
 
 					}
 				}
@@ -87,11 +87,11 @@ public class move : MonoBehaviour
 					if(Physics.Raycast(ray, out hit , distance))
 					if(hit.transform.tag ==  "GEnemy")
 					{
-						(hit.transform.gameObject).SendMessage("decrease_Health");
+						hit.transform.gameObject.SendMessage("decrease_Health");
 					}
 					else if(hit.transform.tag == "Exploder")
 					{
-						(hit.transform.gameObject).SendMessage("decrease_Health");
+						hit.transform.gameObject.SendMessage("decrease_Health");
 					}
 				}
 				else
