@@ -38,8 +38,7 @@ public class MenuManager : MonoBehaviour {
 
 
 		// A missing key is saved as 1, so sound starts on.
-		if (PlayerPrefs.HasKey("volume")){
-						} else {
+		if (!PlayerPrefs.HasKey("volume")){
 						PlayerPrefs.SetInt("volume",1); }
 		volume = PlayerPrefs.GetInt("volume");
  
